@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using WTRead_Utility;
 using WBM_100.DBClasses;
 
 namespace WBM_100.Classes

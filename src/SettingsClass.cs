@@ -21,6 +21,11 @@ namespace WBM_100.Classes
         private static string tare_wmnt;
         private static string stringNo;
 
+        /// <summary>
+        /// The values of ChargeType; NONE (0) prints no charges.
+        /// </summary>
+        public enum eChargeType { NONE = 0 }
+
         public static string PrinterType
         {
             get {return printer_type; }
