@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.IO;
+using System.Linq;
 using WBM_100.DBClasses;
 
 namespace WBM_100.Classes
@@ -26,9 +29,154 @@ namespace WBM_100.Classes
                 return 1;
             }
             LoadSettings();
+            string[] a = args.Skip(3).ToArray();
             switch (args[2])
             {
+                case "weigh": return Weigh(a);
+                case "tare": return Tare(a);
+                case "second": return Second(a);
+                case "edit": return Edit(a);
+                case "open":
+                    PrintRecords(WeighmentClass.GetRecordList(a[0], a[1]));
+                    return 0;
+                case "find":
+                    PrintRecords(WeighmentClass.GetRecordVehTxnNOWise(a[1], a[0] == "vehicle" ? 1 : 0));
+                    return 0;
                 default: return Usage();
+            }
+        }
+
+        /// <summary>
+        /// First weighing: weigh G|T weight charge [entry1 .. entry10].
+        /// </summary>
+        static int Weigh(string[] a)
+        {
+            WeighmentClass.WmntType = a[0];
+            WeighmentClass.Weight1 = a[1];
+            WeighmentClass.Charge1 = a[2];
+            WeighmentClass.Date1 = DateTime.Now.ToString("yyyy-MM-dd");
+            WeighmentClass.Time1 = DateTime.Now.ToString("HH:mm:ss");
+            SetEntries(a.Skip(3).ToArray(), 1);
+            WeighmentClass.EmailStatus = EmailClass.EmailTicket;
+            int txn = NextTxn();
+            return Saved(txn, WeighmentClass.InsertRecord(txn, Snapshot(txn, "_11"), Snapshot(txn, "_12"), Snapshot(txn, "_13")));
+        }
+
+        /// <summary>
+        /// One-pass weighment with a known tare: tare weight tare-weight charge [entry1 .. entry10].
+        /// </summary>
+        static int Tare(string[] a)
+        {
+            if (SettingsClass.Tarewmnt != "Y")
+            {
+                Console.WriteLine("Tare weighment is off.");
+                return 1;
+            }
+            WeighmentClass.WmntType = "G";
+            WeighmentClass.Weight1 = a[0];
+            WeighmentClass.Weight2 = a[1];
+            WeighmentClass.Charge1 = a[2];
+            WeighmentClass.Date1 = WeighmentClass.Date2 = DateTime.Now.ToString("yyyy-MM-dd");
+            WeighmentClass.Time1 = WeighmentClass.Time2 = DateTime.Now.ToString("HH:mm:ss");
+            SetEntries(a.Skip(3).ToArray(), 1);
+            WeighmentClass.EmailStatus = EmailClass.EmailTicket;
+            int txn = NextTxn();
+            return Saved(txn, WeighmentClass.InserTaretRecord(txn, Snapshot(txn, "_11"), Snapshot(txn, "_12"), Snapshot(txn, "_13")));
+        }
+
+        /// <summary>
+        /// Second weighing of an open weighment: second txn weight charge. The entries stay the
+        /// record's own.
+        /// </summary>
+        static int Second(string[] a)
+        {
+            int txn;
+            DataTable dt = int.TryParse(a[0], out txn) ? WeighmentClass.GetRecordVehTxnNOWise(a[0], 0) : null;
+            if (dt == null || dt.Rows.Count == 0 || dt.Rows[0][6].ToString() != "")
+            {
+                Console.WriteLine("Txn No " + a[0] + " is not an open weighment.");
+                return 1;
+            }
+            WeighmentClass.Weight2 = a[1];
+            WeighmentClass.Charge2 = a[2];
+            WeighmentClass.Date2 = DateTime.Now.ToString("yyyy-MM-dd");
+            WeighmentClass.Time2 = DateTime.Now.ToString("HH:mm:ss");
+            SetEntries(dt.Rows[0].ItemArray.Skip(12).Take(10).Select(e => e.ToString()).ToArray(), 1);
+            WeighmentClass.EmailStatus = EmailClass.EmailTicket;
+            string res = WeighmentClass.UpdateRecord(txn, Snapshot(txn, "_21"), Snapshot(txn, "_22"), Snapshot(txn, "_23"));
+            Console.WriteLine(res);
+            return res == "Success" ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Changes a saved ticket: edit txn entry2 .. entry10.
+        /// </summary>
+        static int Edit(string[] a)
+        {
+            SetEntries(a.Skip(1).ToArray(), 2);
+            WeighmentClass.EmailStatus = EmailClass.EmailTicket;
+            string res = WeighmentClass.UpdateEditTicket(int.Parse(a[0]));
+            Console.WriteLine(res);
+            return res == "Success" ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Sets WeighmentClass's entries from the first one given; those not given are blank.
+        /// </summary>
+        static void SetEntries(string[] values, int first)
+        {
+            for (int i = first; i <= 10; i++)
+            {
+                string value = i - first < values.Length ? values[i - first] : "";
+                typeof(WeighmentClass).GetProperty("Entry" + i).SetValue(null, value);
+            }
+        }
+
+        /// <summary>
+        /// The next ticket number from the counter, skipping numbers already in use.
+        /// </summary>
+        static int NextTxn()
+        {
+            SetTxnClass.GetTxnNo();
+            int txn = (int)SetTxnClass.TxnNoValue;
+            while (WeighmentClass.CheckTxnExist(txn)) txn++;
+            return txn;
+        }
+
+        /// <summary>
+        /// Prints the insert's answer; on success moves the counter past txn and prints it.
+        /// </summary>
+        static int Saved(int txn, string res)
+        {
+            Console.WriteLine(res);
+            if (res != "Success") return 1;
+            SetTxnClass.TxnNoValue = txn + 1;
+            SetTxnClass.SetTxnNo();
+            Console.WriteLine("Txn No: " + txn);
+            return 0;
+        }
+
+        /// <summary>
+        /// The camera snapshot of a weighing, as EmailClass and LaserPrintingClass find it; empty
+        /// when there is none.
+        /// </summary>
+        static byte[] Snapshot(int txn, string suffix)
+        {
+            string file = CameraClass.ImgPath + "WP" + txn / 500 + "/" + txn + suffix + ".jpg";
+            return File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+        }
+
+        /// <summary>
+        /// One line per record: number, type, first weight with its date and time, second weight
+        /// with its date and time, charges, entries.
+        /// </summary>
+        static void PrintRecords(DataTable dt)
+        {
+            foreach (DataRow dr in dt.Rows)
+            {
+                Console.WriteLine(dr[0] + " | " + dr[1] + " | " + dr[2] + " " + dr[4].ToString().Split(' ')[0] + " " + dr[5] + " | " +
+                    dr[6] + " " + dr[8].ToString().Split(' ')[0] + " " + dr[9] + " | " + dr[10] + " " + dr[11] + " | " +
+                    string.Join(", ", dr.ItemArray.Skip(12).Take(10)).TrimEnd(',', ' '));
             }
         }
 
@@ -49,6 +197,13 @@ namespace WBM_100.Classes
         {
             Console.WriteLine("Usage: WBM_100.exe createdb");
             Console.WriteLine("       WBM_100.exe <user> <password> <command> [arguments]");
+            Console.WriteLine("Commands:");
+            Console.WriteLine("  weigh <G|T> <weight> <charge> [entry1 .. entry10]");
+            Console.WriteLine("  tare <weight> <tare-weight> <charge> [entry1 .. entry10]");
+            Console.WriteLine("  second <txn> <weight> <charge>");
+            Console.WriteLine("  edit <txn> <entry2> .. <entry10>");
+            Console.WriteLine("  open <from-date> <to-date>");
+            Console.WriteLine("  find vehicle <entry1> | find txn <number>");
             return 2;
         }
     }
