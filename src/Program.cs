@@ -42,8 +42,33 @@ namespace WBM_100.Classes
                 case "find":
                     PrintRecords(WeighmentClass.GetRecordVehTxnNOWise(a[1], a[0] == "vehicle" ? 1 : 0));
                     return 0;
+                case "ticket":
+                    if (SettingsClass.PrinterType == "L")
+                        LaserPrintingClass.LaserTicketPrint(a[0], 0);
+                    else
+                        TicketPrintClass.PrintTicketFullDotMatrix(a[0], 0);
+                    return 0;
+                case "report": return Report(a);
                 default: return Usage();
             }
+        }
+
+        /// <summary>
+        /// report txn|date from to [search] [pdf-file]: a PDF when a file is given, else the
+        /// dot-matrix report.
+        /// </summary>
+        static int Report(string[] a)
+        {
+            int type = a[0] == "txn" ? 0 : 1;
+            string search = a.Length > 3 ? a[3] : "";
+            if (a.Length > 4)
+            {
+                bool res = LaserReportPrintingClass.ReportPrintPDF(a[4], a[1], a[2], search, type);
+                Console.WriteLine(res);
+                return res ? 0 : 1;
+            }
+            TicketPrintClass.PrintDotMatrixReport(a[1], a[2], search, type);
+            return 0;
         }
 
         /// <summary>
@@ -204,6 +229,8 @@ namespace WBM_100.Classes
             Console.WriteLine("  edit <txn> <entry2> .. <entry10>");
             Console.WriteLine("  open <from-date> <to-date>");
             Console.WriteLine("  find vehicle <entry1> | find txn <number>");
+            Console.WriteLine("  ticket <txn>");
+            Console.WriteLine("  report <txn|date> <from> <to> [search] [pdf-file]");
             return 2;
         }
     }

@@ -1,0 +1,142 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using WBM_100.DBClasses;
+using Xunit;
+
+namespace WBM_100.Tests
+{
+    public class TicketTests
+    {
+        const string Esc = "\x1b";
+        static readonly string Printer = Path.Combine(App.Dir, "printer.prn");
+
+        public TicketTests()
+        {
+            App.Fresh();
+        }
+
+        static string Printed()
+        {
+            return Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(Printer));
+        }
+
+        static string PdfText(string pdf)
+        {
+            var psi = new ProcessStartInfo("pdftotext", "-layout " + pdf + " -") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(psi))
+                return p.StandardOutput.ReadToEnd();
+        }
+
+        [Fact]
+        public void DotMatrixTicketOfCompleteWeighment()
+        {
+            App.Admin("weigh", "G", "15000", "100", "MP09AB1234", "RAM TRADERS", "COAL");
+            App.Admin("ticket", "9");
+            Assert.False(File.Exists(Printer));
+            App.Admin("second", "1", "6200", "40");
+            App.Admin("ticket", "1");
+            string t = Printed();
+            Assert.StartsWith(Esc + "C\0\x04", t);
+            Assert.EndsWith("Party Signature:\r\n\r\n\f", t);
+            foreach (string s in new[] { "ABC COMPANY PVT LTD", "Txn No      :" + Esc + "!(     1" + Esc + "!\0",
+                "VEHICEL NO  : MP09AB1234\r\n", "PARTY NAME  : RAM TRADERS", "MATERIAL    : COAL",
+                "GROSS WT :" + Esc + "!(  15000" + Esc + "!\0 kg", "TARE WT  :" + Esc + "!(   6200" + Esc + "!\0 kg",
+                "NET WT   :" + Esc + "!(   8800" + Esc + "!\0 kg", "Charges1(Rs): 100/-", "THANK YOU, VISIT AGAIN..!" })
+                Assert.Contains(s, t);
+        }
+
+        [Fact]
+        public void TareFirstPrintsHeavierAsGrossAndChargeTypeNoneHidesCharges()
+        {
+            DBQueryClass.QueryInserUpdate("UPDATE tbl_settings SET charge_type=0");
+            App.Admin("weigh", "T", "6000", "100", "MP09AB1234");
+            App.Admin("second", "1", "15000", "40");
+            App.Admin("ticket", "1");
+            string t = Printed();
+            Assert.Contains("GROSS WT :" + Esc + "!(  15000", t);
+            Assert.Contains("TARE WT  :" + Esc + "!(   6000", t);
+            Assert.True(t.IndexOf("GROSS WT") < t.IndexOf("TARE WT"));
+            Assert.Contains("NET WT   :" + Esc + "!(   9000", t);
+            Assert.DoesNotContain("Charges", t);
+        }
+
+        [Fact]
+        public void DotMatrixReportHoldsRowsAndTotals()
+        {
+            App.Admin("weigh", "G", "15000", "100", "MP09AB1234", "RAM TRADERS");
+            App.Admin("second", "1", "6200", "40");
+            App.Admin("weigh", "T", "5000", "50", "MP09XY0001", "SHYAM");
+            App.Admin("report", "txn", "1", "2");
+            string t = Printed();
+            Assert.Contains("1     | MP09AB1234  | RAM TRADERS |", t);
+            Assert.Contains("|   15000 | ", t);
+            Assert.Contains("2     | MP09XY0001  | SHYAM       |", t);
+            Assert.Contains("Total Gross WT:     15000 kg\r\nTotal Tare  WT:     11200 kg\r\nTotal Net   WT:      8800 kg\r\nTotal Charges :       150\r\n", t);
+            File.Delete(Printer);
+            App.Admin("report", "txn", "1", "2", "shyam");
+            Assert.DoesNotContain("MP09AB1234", Printed());
+            Assert.Contains("Total Net   WT:         0 kg", Printed());
+        }
+
+        [Fact]
+        public void PdfReportShowsRowsAndNetTotalFilteredBySearch()
+        {
+            App.Admin("weigh", "G", "15000", "100", "MP09AB1234", "RAM TRADERS");
+            App.Admin("second", "1", "6200", "40");
+            App.Admin("weigh", "G", "20000", "100", "MP09XY0001", "SHYAM");
+            App.Admin("second", "2", "8000", "40");
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            string pdf = Path.Combine(App.Dir, "report.pdf");
+            Assert.Equal("True\n", App.Admin("report", "date", today, today, "", pdf));
+            string text = PdfText(pdf);
+            Assert.Matches(@"1\s+MP09AB1234\s+RAM TRADERS\s+15000", text);
+            Assert.Matches(@"2\s+MP09XY0001\s+SHYAM\s+20000", text);
+            Assert.Matches(@"TOTAL=>\s+20800\s+280", text);
+            Assert.Equal("True\n", App.Admin("report", "date", today, today, "ram", pdf));
+            text = PdfText(pdf);
+            Assert.DoesNotContain("SHYAM", text);
+            Assert.Matches(@"TOTAL=>\s+8800\s+140", text);
+        }
+
+        [Fact]
+        public void LaserTicketPrintsThroughTheDialogToPdf()
+        {
+            App.Admin("weigh", "G", "15000", "100", "MP09AB1234");
+            App.Admin("second", "1", "6200", "40");
+            DBQueryClass.QueryInserUpdate("UPDATE tbl_settings SET printer_type='L'");
+            string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            Directory.CreateDirectory(pdfs);
+            foreach (string f in Directory.GetFiles(pdfs)) File.Delete(f);
+            var ticket = new Thread(() => App.Admin("ticket", "1"));
+            ticket.Start();
+            string window = "";
+            for (int i = 0; i < 60 && window == ""; i++, Thread.Sleep(500))
+                window = Xdotool("search --onlyvisible --name ^Print$").Trim();
+            Xdotool("windowfocus --sync " + window);
+            Xdotool("key --window " + window + " Return");
+            Assert.True(ticket.Join(60000));
+            for (int i = 0; i < 60 && Directory.GetFiles(pdfs).Length == 0; i++) Thread.Sleep(500);
+            Thread.Sleep(1000);
+            string text = PdfText(Directory.GetFiles(pdfs).Single());
+            Assert.Contains("ABC COMPANY PVT LTD", text);
+            Assert.Matches(@"RST NO\s+: 1", text);
+            Assert.Matches(@"Gross WT\s+:\s+15000 Kg", text);
+            Assert.Matches(@"Net WT\s+:\s+8800 Kg", text);
+        }
+
+        static string Xdotool(string args)
+        {
+            var psi = new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (Process p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
+        }
+    }
+}
