@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using WBM_100.DBClasses;
 
 namespace WBM_100.Classes
@@ -49,8 +51,47 @@ namespace WBM_100.Classes
                         TicketPrintClass.PrintTicketFullDotMatrix(a[0], 0);
                     return 0;
                 case "report": return Report(a);
+                case "set": return Set(a);
                 default: return Usage();
             }
+        }
+
+        /// <summary>
+        /// The settings groups, each saved whole by its class's own Update method.
+        /// </summary>
+        static readonly Dictionary<string, Func<string>> Groups = new Dictionary<string, Func<string>>
+        {
+            { "HeadFootClass", HeadFootClass.UpdateHeadFoot },
+            { "SettingsClass", SettingsClass.UpdateSettings },
+            { "SubtitleClass", SubtitleClass.UpdateSubtitles },
+            { "SMSClass", SMSClass.UpdateSMSSettings },
+            { "EmailClass", EmailClass.UpdateEmailSettings },
+            { "SynServerClass", SynServerClass.UpdateSynServerSettings },
+            { "LicenseClass", LicenseClass.UpdatePartyDetails },
+            { "CameraClass", CameraClass.UpdateCamSettings },
+        };
+
+        /// <summary>
+        /// Licence state is not a setting.
+        /// </summary>
+        static readonly string[] LicenceState = { "LicStatusCheck", "SysLLicKey", "Lickey" };
+
+        /// <summary>
+        /// set group name value: sets one property of a settings class and saves its group.
+        /// </summary>
+        static int Set(string[] a)
+        {
+            Func<string> update;
+            PropertyInfo setting = Groups.TryGetValue(a[0], out update) && !LicenceState.Contains(a[1])
+                ? Type.GetType("WBM_100.Classes." + a[0]).GetProperty(a[1], BindingFlags.Public | BindingFlags.Static) : null;
+            if (setting == null)
+            {
+                Console.WriteLine("There is no setting " + a[0] + " " + a[1] + ".");
+                return 1;
+            }
+            setting.SetValue(null, Convert.ChangeType(a[2], setting.PropertyType));
+            Console.WriteLine(update());
+            return 0;
         }
 
         /// <summary>
@@ -231,6 +272,7 @@ namespace WBM_100.Classes
             Console.WriteLine("  find vehicle <entry1> | find txn <number>");
             Console.WriteLine("  ticket <txn>");
             Console.WriteLine("  report <txn|date> <from> <to> [search] [pdf-file]");
+            Console.WriteLine("  set <group> <name> <value>, group: " + string.Join(", ", Groups.Keys));
             return 2;
         }
     }

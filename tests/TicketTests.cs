@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using WBM_100.DBClasses;
 using Xunit;
 
 namespace WBM_100.Tests
@@ -52,7 +51,7 @@ namespace WBM_100.Tests
         [Fact]
         public void TareFirstPrintsHeavierAsGrossAndChargeTypeNoneHidesCharges()
         {
-            DBQueryClass.QueryInserUpdate("UPDATE tbl_settings SET charge_type=0");
+            App.Admin("set", "SettingsClass", "ChargeType", "0");
             App.Admin("weigh", "T", "6000", "100", "MP09AB1234");
             App.Admin("second", "1", "15000", "40");
             App.Admin("ticket", "1");
@@ -107,7 +106,7 @@ namespace WBM_100.Tests
         {
             App.Admin("weigh", "G", "15000", "100", "MP09AB1234");
             App.Admin("second", "1", "6200", "40");
-            DBQueryClass.QueryInserUpdate("UPDATE tbl_settings SET printer_type='L'");
+            App.Admin("set", "SettingsClass", "PrinterType", "L");
             string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
             Directory.CreateDirectory(pdfs);
             foreach (string f in Directory.GetFiles(pdfs)) File.Delete(f);

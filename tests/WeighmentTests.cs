@@ -43,7 +43,7 @@ namespace WBM_100.Tests
         {
             Assert.Equal("Tare weighment is off.\n", App.Admin("tare", "20000", "7000", "30", "MP09AB1234"));
             Assert.Equal(0, App.Query("SELECT * FROM tbl_wmntdata").Rows.Count);
-            DBQueryClass.QueryInserUpdate("UPDATE tbl_settings SET tarewmnt='Y'");
+            App.Admin("set", "SettingsClass", "Tarewmnt", "Y");
             Assert.Equal("Success\nTxn No: 1\n", App.Admin("tare", "20000", "7000", "30", "MP09AB1234"));
             DataRow r = Record(1);
             Assert.Equal(new object[] { 20000, 7000, 1 }, new[] { r["weight1"], r["weight2"], r["syn"] });
@@ -108,8 +108,8 @@ namespace WBM_100.Tests
         [Fact]
         public void CameraSnapshotIsStoredWithTheRecord()
         {
-            string config = Path.Combine(App.Dir, "WBM_100.exe.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("\"CAM1PERTYPE\" value=\"N,0\"", "\"CAM1PERTYPE\" value=\"Y,0\"").Replace("N,images/", "Y,images/"));
+            App.Admin("set", "CameraClass", "UseCam1", "Y");
+            App.Admin("set", "CameraClass", "ImgSave", "Y");
             Directory.CreateDirectory(Path.Combine(App.Dir, "images/WP0"));
             File.WriteAllBytes(Path.Combine(App.Dir, "images/WP0/1_11.jpg"), new byte[] { 0xFF, 0xD8, 1, 2 });
             App.Admin("weigh", "G", "15000", "100", "MP09AB1234");
