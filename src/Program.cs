@@ -52,6 +52,17 @@ namespace WBM_100.Classes
                     return 0;
                 case "report": return Report(a);
                 case "set": return Set(a);
+                case "mail":
+                    if (EmailClass.UseMail == "Y")
+                    {
+                        EmailClass.SendEmailRecord();
+                        if (EmailClass.EmailReport == "Y")
+                        {
+                            EmailClass.SaveDateForReportStatus();
+                            EmailClass.SendEmailReport();
+                        }
+                    }
+                    return 0;
                 default: return Usage();
             }
         }
@@ -272,6 +283,7 @@ namespace WBM_100.Classes
             Console.WriteLine("  find vehicle <entry1> | find txn <number>");
             Console.WriteLine("  ticket <txn>");
             Console.WriteLine("  report <txn|date> <from> <to> [search] [pdf-file]");
+            Console.WriteLine("  mail");
             Console.WriteLine("  set <group> <name> <value>, group: " + string.Join(", ", Groups.Keys));
             return 2;
         }
