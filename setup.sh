@@ -43,6 +43,12 @@ if ! pgrep -f stubs/smtp_server.py >/dev/null; then
     nohup /usr/bin/python3 stubs/smtp_server.py --cert $certs/server.crt --key $certs/server.key >/tmp/wbm_100_smtp.log 2>&1 &
     sleep 1
 fi
+# The stand-in for the SMS gateway and the upload server, which the program reaches as its
+# HTTP proxy (http_proxy).
+if ! pgrep -f stubs/http_server.py >/dev/null; then
+    nohup python3 stubs/http_server.py --port 8099 >/tmp/wbm_100_http.log 2>&1 &
+    sleep 1
+fi
 exe=src/bin/Debug/net48/WBM_100.exe
 if [ ! -f $exe ] || [ -n "$(find src stubs -newer $exe -type f -not -path '*/bin/*' -not -path '*/obj/*' 2>/dev/null)" ]; then
     dotnet build -nologo -v q src/WBM_100.csproj >/tmp/wbm_100_build.log || { cat /tmp/wbm_100_build.log; exit 1; }

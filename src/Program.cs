@@ -52,6 +52,14 @@ namespace WBM_100.Classes
                     return 0;
                 case "report": return Report(a);
                 case "set": return Set(a);
+                case "sms":
+                    if (SMSClass.UseSMS == "Y")
+                        SMSClass.SMSRecordData(a[0], a.Length > 1 ? a[1] : SMSClass.SmsmobileNo);
+                    return 0;
+                case "sync":
+                    if (SynServerClass.SynServer == "Y")
+                        SynServerClass.UploadDataOnServer();
+                    return 0;
                 case "mail":
                     if (EmailClass.UseMail == "Y")
                     {
@@ -284,6 +292,8 @@ namespace WBM_100.Classes
             Console.WriteLine("  ticket <txn>");
             Console.WriteLine("  report <txn|date> <from> <to> [search] [pdf-file]");
             Console.WriteLine("  mail");
+            Console.WriteLine("  sms <txn> [mobile]");
+            Console.WriteLine("  sync");
             Console.WriteLine("  set <group> <name> <value>, group: " + string.Join(", ", Groups.Keys));
             return 2;
         }

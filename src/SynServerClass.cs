@@ -70,9 +70,9 @@ namespace WBM_100.Classes
 
                         String result = streamReader.ReadToEnd().ToString();
                         // Expects the reply to begin like {"Data":"Success...; seven characters at
-                        // offset 8 are compared. A reply shorter than 15 characters throws here
+                        // offset 9 are compared. A reply shorter than 16 characters throws here
                         // and is treated as a failure.
-                        string res = result.Substring(8, 7);
+                        string res = result.Substring(9, 7);
                         if (res == "Success")
                         {
                             WeighmentClass.UpdateSynUploadServer(dtrow[0].ToString());

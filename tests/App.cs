@@ -52,6 +52,7 @@ namespace WBM_100.Tests
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             psi.EnvironmentVariables["LANG"] = "en_IN.UTF-8";
+            psi.EnvironmentVariables["http_proxy"] = "http://localhost:8099";
             using (Process p = Process.Start(psi))
             {
                 string output = p.StandardOutput.ReadToEnd();
