@@ -56,6 +56,9 @@ namespace WBM_100.Classes
                     if (SMSClass.UseSMS == "Y")
                         SMSClass.SMSRecordData(a[0], a.Length > 1 ? a[1] : SMSClass.SmsmobileNo);
                     return 0;
+                case "machineid":
+                    Console.WriteLine(ReadHDSerialClass.ReadHDNo());
+                    return 0;
                 case "sync":
                     if (SynServerClass.SynServer == "Y")
                         SynServerClass.UploadDataOnServer();
@@ -294,6 +297,7 @@ namespace WBM_100.Classes
             Console.WriteLine("  mail");
             Console.WriteLine("  sms <txn> [mobile]");
             Console.WriteLine("  sync");
+            Console.WriteLine("  machineid");
             Console.WriteLine("  set <group> <name> <value>, group: " + string.Join(", ", Groups.Keys));
             return 2;
         }
