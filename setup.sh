@@ -13,9 +13,9 @@ if [ -n "$need" ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi
 if ! pg_lsclusters -h | grep -q online; then
-    pg_ctlcluster $(pg_lsclusters -h | head -1 | cut -d' ' -f1,2) start
-    su postgres -c "psql -qc \"ALTER USER postgres PASSWORD 'postgres'\"" >/dev/null
+    pg_ctlcluster $(pg_lsclusters -h | head -1 | awk '{print $1, $2}') start
 fi
+su postgres -c "psql -qc \"ALTER USER postgres PASSWORD 'postgres'\"" >/dev/null
 # The laser printer: Debian's cups-pdf as the default queue, writing PDFs to ~/PDF. Mono reads
 # the stock PPD's A4 as a custom size, so the queue gets a copy whose A4 Mono takes as A4.
 pgrep -x cupsd >/dev/null || { /usr/sbin/cupsd; sleep 1; }
