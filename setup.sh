@@ -18,7 +18,10 @@ fi
 su postgres -c "psql -qc \"ALTER USER postgres PASSWORD 'postgres'\"" >/dev/null
 # The laser printer: Debian's cups-pdf as the default queue, writing PDFs to ~/PDF. Mono reads
 # the stock PPD's A4 as a custom size, so the queue gets a copy whose A4 Mono takes as A4.
-pgrep -x cupsd >/dev/null || { /usr/sbin/cupsd; sleep 1; }
+if ! pgrep -x cupsd >/dev/null; then
+    /usr/sbin/cupsd
+    for i in $(seq 30); do lpstat -r | grep -q "is running" && break; sleep 0.5; done
+fi
 if ! lpstat -p PDF >/dev/null 2>&1; then
     sed 's|^\*PaperDimension A4/A4: "595 842"|*PaperDimension A4/A4: "595.5 842"|' /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd >/tmp/wbm_100_pdf.ppd
     lpadmin -p PDF -v cups-pdf:/ -P /tmp/wbm_100_pdf.ppd -E -o PageSize=A4 2>/dev/null
