@@ -142,12 +142,7 @@ namespace WBM_100.Classes
             WeighmentClass.WmntType = a[0];
             WeighmentClass.Weight1 = a[1];
             WeighmentClass.Charge1 = a[2];
-            WeighmentClass.Date1 = DateTime.Now.ToString("yyyy-MM-dd");
-            WeighmentClass.Time1 = DateTime.Now.ToString("HH:mm:ss");
-            SetEntries(a.Skip(3).ToArray(), 1);
-            WeighmentClass.EmailStatus = EmailClass.EmailTicket;
-            int txn = NextTxn();
-            return Saved(txn, WeighmentClass.InsertRecord(txn, Snapshot(txn, "_11"), Snapshot(txn, "_12"), Snapshot(txn, "_13")));
+            return Insert(a, WeighmentClass.InsertRecord);
         }
 
         /// <summary>
@@ -164,12 +159,31 @@ namespace WBM_100.Classes
             WeighmentClass.Weight1 = a[0];
             WeighmentClass.Weight2 = a[1];
             WeighmentClass.Charge1 = a[2];
-            WeighmentClass.Date1 = WeighmentClass.Date2 = DateTime.Now.ToString("yyyy-MM-dd");
-            WeighmentClass.Time1 = WeighmentClass.Time2 = DateTime.Now.ToString("HH:mm:ss");
+            WeighmentClass.Date2 = DateTime.Now.ToString("yyyy-MM-dd");
+            WeighmentClass.Time2 = DateTime.Now.ToString("HH:mm:ss");
+            return Insert(a, WeighmentClass.InserTaretRecord);
+        }
+
+        /// <summary>
+        /// Saves a new record dated now under the next ticket number, with the entries from the
+        /// fourth argument on; only a saved record moves the counter on.
+        /// </summary>
+        static int Insert(string[] a, Func<int, byte[], byte[], byte[], string> insert)
+        {
+            WeighmentClass.Date1 = DateTime.Now.ToString("yyyy-MM-dd");
+            WeighmentClass.Time1 = DateTime.Now.ToString("HH:mm:ss");
             SetEntries(a.Skip(3).ToArray(), 1);
             WeighmentClass.EmailStatus = EmailClass.EmailTicket;
-            int txn = NextTxn();
-            return Saved(txn, WeighmentClass.InserTaretRecord(txn, Snapshot(txn, "_11"), Snapshot(txn, "_12"), Snapshot(txn, "_13")));
+            SetTxnClass.GetTxnNo();
+            int txn = (int)SetTxnClass.TxnNoValue;
+            while (WeighmentClass.CheckTxnExist(txn)) txn++;
+            string res = insert(txn, Snapshot(txn, "_11"), Snapshot(txn, "_12"), Snapshot(txn, "_13"));
+            Console.WriteLine(res);
+            if (res != "Success") return 1;
+            SetTxnClass.TxnNoValue = txn + 1;
+            SetTxnClass.SetTxnNo();
+            Console.WriteLine("Txn No: " + txn);
+            return 0;
         }
 
         /// <summary>
@@ -218,30 +232,6 @@ namespace WBM_100.Classes
                 string value = i - first < values.Length ? values[i - first] : "";
                 typeof(WeighmentClass).GetProperty("Entry" + i).SetValue(null, value);
             }
-        }
-
-        /// <summary>
-        /// The next ticket number from the counter, skipping numbers already in use.
-        /// </summary>
-        static int NextTxn()
-        {
-            SetTxnClass.GetTxnNo();
-            int txn = (int)SetTxnClass.TxnNoValue;
-            while (WeighmentClass.CheckTxnExist(txn)) txn++;
-            return txn;
-        }
-
-        /// <summary>
-        /// Prints the insert's answer; on success moves the counter past txn and prints it.
-        /// </summary>
-        static int Saved(int txn, string res)
-        {
-            Console.WriteLine(res);
-            if (res != "Success") return 1;
-            SetTxnClass.TxnNoValue = txn + 1;
-            SetTxnClass.SetTxnNo();
-            Console.WriteLine("Txn No: " + txn);
-            return 0;
         }
 
         /// <summary>
