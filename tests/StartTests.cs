@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace WBM_100.Tests
@@ -24,6 +25,10 @@ namespace WBM_100.Tests
         {
             Assert.StartsWith("Usage:", App.Admin("nosuch"));
             Assert.Equal(2, App.ExitCode);
+            App.Admin("report", "txn", "1", "1");
+            string printed = File.ReadAllText(Path.Combine(App.Dir, "printer.prn"));
+            Assert.Contains("ABC COMPANY PVT LTD", printed);
+            Assert.Contains("RstNo | VEHICEL NO  | PARTY NAME  |", printed);
         }
 
         [Fact]
