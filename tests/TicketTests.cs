@@ -25,9 +25,26 @@ namespace WBM_100.Tests
 
         static string PdfText(string pdf)
         {
-            var psi = new ProcessStartInfo("pdftotext", "-layout " + pdf + " -") { UseShellExecute = false, RedirectStandardOutput = true };
+            return Output("pdftotext", "-layout " + pdf + " -");
+        }
+
+        static string Xdotool(string args)
+        {
+            return Output("xdotool", args);
+        }
+
+        /// <summary>
+        /// Runs a tool and returns what it printed.
+        /// </summary>
+        static string Output(string tool, string args)
+        {
+            var psi = new ProcessStartInfo(tool, args) { UseShellExecute = false, RedirectStandardOutput = true };
             using (Process p = Process.Start(psi))
-                return p.StandardOutput.ReadToEnd();
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
         }
 
         [Fact]
@@ -125,17 +142,6 @@ namespace WBM_100.Tests
             Assert.Matches(@"RST NO\s+: 1", text);
             Assert.Matches(@"Gross WT\s+:\s+15000 Kg", text);
             Assert.Matches(@"Net WT\s+:\s+8800 Kg", text);
-        }
-
-        static string Xdotool(string args)
-        {
-            var psi = new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
         }
     }
 }
