@@ -685,14 +685,16 @@ namespace WBM_100.Classes
                 if (SettingsClass.ChargeType != 0)
                 {
                     // The charge per row is charge 1, plus charge 2 when ChargeType is 2, for
-                    // example 100 + 50 = 150.
+                    // example 100 + 50 = 150. Empty charges count as 0: "100" and "" give 100.
                     int sowrt;
+                    string c1 = _dtable.Rows[i][10].ToString() == "" ? "0" : _dtable.Rows[i][10].ToString();
+                    string c2 = _dtable.Rows[i][11].ToString() == "" ? "0" : _dtable.Rows[i][11].ToString();
                     if (SettingsClass.ChargeType == 2)
                     {
-                        sowrt = Convert.ToInt32(_dtable.Rows[i][10].ToString()) + Convert.ToInt32(_dtable.Rows[i][11].ToString());
+                        sowrt = Convert.ToInt32(c1) + Convert.ToInt32(c2);
                     }
 
-                    else sowrt = Convert.ToInt32(_dtable.Rows[i][10].ToString());
+                    else sowrt = Convert.ToInt32(c1);
                     cnt = sowrt.ToString().Length;
                     for (int j = cnt; j < 7; j++) MyPrinter.Print(" ");
                     MyPrinter.Print(sowrt.ToString());

@@ -99,6 +99,23 @@ namespace WBM_100.Tests
         }
 
         [Fact]
+        public void DotMatrixReportWithTwoChargesCountsAMissingSecondChargeAsZero()
+        {
+            App.Admin("set", "SettingsClass", "ChargeType", "2");
+            App.Admin("set", "SettingsClass", "Tarewmnt", "Y");
+            App.Admin("weigh", "G", "15000", "100", "MP09AB1234");
+            App.Admin("second", "1", "6200", "40");
+            App.Admin("weigh", "G", "30000", "10", "OPENVEH");
+            App.Admin("tare", "20000", "8000", "25", "TAREVEH");
+            App.Admin("report", "txn", "1", "3");
+            string t = Printed();
+            Assert.Matches(@"1     \| MP09AB1234 .*\|     140 \|    8800 \|", t);
+            Assert.Matches(@"2     \| OPENVEH .*\|      10 \|         \|", t);
+            Assert.Matches(@"3     \| TAREVEH .*\|      25 \|   12000 \|", t);
+            Assert.Contains("Total Charges :       175\r\n", t);
+        }
+
+        [Fact]
         public void PdfReportShowsRowsAndNetTotalFilteredBySearch()
         {
             App.Admin("weigh", "G", "15000", "100", "MP09AB1234", "RAM TRADERS");
