@@ -32,18 +32,16 @@ namespace WBM_100.Classes
             }
             LoadSettings();
             string[] a = args.Skip(3).ToArray();
+            int need;
+            if (Needs.TryGetValue(args[2], out need) && a.Length < need) return Usage();
             switch (args[2])
             {
                 case "weigh": return Weigh(a);
                 case "tare": return Tare(a);
                 case "second": return Second(a);
                 case "edit": return Edit(a);
-                case "open":
-                    PrintRecords(WeighmentClass.GetRecordList(a[0], a[1]));
-                    return 0;
-                case "find":
-                    PrintRecords(WeighmentClass.GetRecordVehTxnNOWise(a[1], a[0] == "vehicle" ? 1 : 0));
-                    return 0;
+                case "open": return PrintRecords(WeighmentClass.GetRecordList(a[0], a[1]));
+                case "find": return PrintRecords(WeighmentClass.GetRecordVehTxnNOWise(a[1], a[0] == "vehicle" ? 1 : 0));
                 case "ticket":
                     if (SettingsClass.PrinterType == "L")
                         LaserPrintingClass.LaserTicketPrint(a[0], 0);
@@ -79,6 +77,15 @@ namespace WBM_100.Classes
         }
 
         /// <summary>
+        /// The arguments that a command takes at the least; with fewer it prints the usage.
+        /// </summary>
+        static readonly Dictionary<string, int> Needs = new Dictionary<string, int>
+        {
+            { "weigh", 3 }, { "tare", 3 }, { "second", 3 }, { "edit", 1 }, { "open", 2 },
+            { "find", 2 }, { "ticket", 1 }, { "report", 3 }, { "set", 3 }, { "sms", 1 },
+        };
+
+        /// <summary>
         /// The settings groups, each saved whole by its class's own Update method.
         /// </summary>
         static readonly Dictionary<string, Func<string>> Groups = new Dictionary<string, Func<string>>
@@ -111,7 +118,14 @@ namespace WBM_100.Classes
                 Console.WriteLine("There is no setting " + a[0] + " " + a[1] + ".");
                 return 1;
             }
-            setting.SetValue(null, Convert.ChangeType(a[2], setting.PropertyType));
+            object value;
+            try { value = Convert.ChangeType(a[2], setting.PropertyType); }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                Console.WriteLine(a[2] + " does not fit the setting " + a[0] + " " + a[1] + ".");
+                return 1;
+            }
+            setting.SetValue(null, value);
             Console.WriteLine(update());
             return 0;
         }
@@ -246,16 +260,22 @@ namespace WBM_100.Classes
 
         /// <summary>
         /// One line per record: number, type, first weight with its date and time, second weight
-        /// with its date and time, charges, entries.
+        /// with its date and time, charges, entries. A failed query prints a line and gives 1.
         /// </summary>
-        static void PrintRecords(DataTable dt)
+        static int PrintRecords(DataTable dt)
         {
+            if (dt == null)
+            {
+                Console.WriteLine("The records could not be read.");
+                return 1;
+            }
             foreach (DataRow dr in dt.Rows)
             {
                 Console.WriteLine(dr[0] + " | " + dr[1] + " | " + dr[2] + " " + dr[4].ToString().Split(' ')[0] + " " + dr[5] + " | " +
                     dr[6] + " " + dr[8].ToString().Split(' ')[0] + " " + dr[9] + " | " + dr[10] + " " + dr[11] + " | " +
                     string.Join(", ", dr.ItemArray.Skip(12).Take(10)).TrimEnd(',', ' '));
             }
+            return 0;
         }
 
         static void LoadSettings()

@@ -30,6 +30,8 @@ namespace WBM_100.Tests
         {
             Assert.Equal("Success\n", App.Admin("set", "SettingsClass", "ChargeType", "2"));
             Assert.Equal("Success\n", App.Admin("set", "SettingsClass", "PrinterType", "L"));
+            Assert.Equal("abc does not fit the setting SettingsClass ChargeType.\n", App.Admin("set", "SettingsClass", "ChargeType", "abc"));
+            Assert.Equal(1, App.ExitCode);
             Assert.Equal(2, Column("SELECT charge_type FROM tbl_settings"));
             Assert.Equal("L", Column("SELECT printer_type FROM tbl_settings"));
         }

@@ -76,6 +76,15 @@ namespace WBM_100.Tests
         }
 
         [Fact]
+        public void OpenWithARefusedDateOrNoDatesGetsAMessage()
+        {
+            Assert.Equal("The records could not be read.\n", App.Admin("open", "2026-13-01", "2026-12-31"));
+            Assert.Equal(1, App.ExitCode);
+            Assert.StartsWith("Usage:", App.Admin("open"));
+            Assert.Equal(2, App.ExitCode);
+        }
+
+        [Fact]
         public void FindListsVehicleNewestFirstAndOneTxn()
         {
             App.Admin("weigh", "G", "15000", "100", "MP09AB1234");
