@@ -1,4 +1,5 @@
 using System.IO;
+using WBM_100.DBClasses;
 using Xunit;
 
 namespace WBM_100.Tests
@@ -29,6 +30,13 @@ namespace WBM_100.Tests
             string printed = File.ReadAllText(Path.Combine(App.Dir, "printer.prn"));
             Assert.Contains("ABC COMPANY PVT LTD", printed);
             Assert.Contains("RstNo | VEHICEL NO  | PARTY NAME  |", printed);
+        }
+
+        [Fact]
+        public void FailedQueryGivesNoTareAndLeavesNoConnectionOpen()
+        {
+            Assert.Equal(0, DBQueryClass.GetTareWeight("SELECT nosuch FROM tbl_code1"));
+            Assert.True(DBQueryClass.ClearDataRecord("DELETE FROM tbl_code1"));
         }
 
         [Fact]

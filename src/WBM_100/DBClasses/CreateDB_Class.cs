@@ -15,10 +15,9 @@ namespace WBM_100.DBClasses
 
         public static string CreateDatabae()
         {
+            NpgsqlConnection conn = null;
             try
             {
-                NpgsqlConnection conn;
-
                 ConnectionStringSettings conSets = ConfigurationManager.ConnectionStrings["PostgreDatabaseStr"];
                 string BDName = ConfigurationManager.AppSettings["BD_NAME"];
                 string Strcon = conSets.ConnectionString;
@@ -37,6 +36,10 @@ namespace WBM_100.DBClasses
             catch (Exception ex)
             {
                 return ex.Message;
+            }
+            finally
+            {
+                if (conn != null) conn.Close();
             }
         }
 

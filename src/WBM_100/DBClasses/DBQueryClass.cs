@@ -48,6 +48,10 @@ namespace WBM_100.DBClasses
             {
                 return ex.Message;
             }
+            finally
+            {
+                if (_conn != null) _conn.Close();
+            }
         }
 
         /// <summary>
@@ -76,6 +80,10 @@ namespace WBM_100.DBClasses
             {
                 return ex.Message;
             }
+            finally
+            {
+                if (_conn != null) _conn.Close();
+            }
         }
 
         /// <summary>
@@ -102,6 +110,10 @@ namespace WBM_100.DBClasses
             {
                 return null;
             }
+            finally
+            {
+                if (_conn != null) _conn.Close();
+            }
         }
 
         /// <summary>
@@ -127,14 +139,19 @@ namespace WBM_100.DBClasses
             {
                 return null;
             }
+            finally
+            {
+                if (_conn2 != null) _conn2.Close();
+            }
         }
 
         /// <returns>Tare Weight Value.</returns>
         public static int GetTareWeight(string queryStr)
         {
-            // If the query returns no rows, the result is 0.
+            // If the query fails or returns no rows, the result is 0.
             int tareWt = 0;
             DataTable dtable = DBQueryClass.GetDataFromTable(queryStr);
+            if (dtable == null) return tareWt;
             foreach (DataRow workRow in dtable.Rows)
             {
                 // Only the first cell of the first row is read, however many rows come back. The
@@ -145,8 +162,7 @@ namespace WBM_100.DBClasses
         }
         public static bool ClearDataRecord(string Query)
         {
-            // This reuses the connection left behind by the last helper call on the main database,
-            // so at least one of those calls must run before this one.
+            _conn = new NpgsqlConnection(ConString.ConnectionString);
             _conn.Open();
             NpgsqlCommand myCommand = new NpgsqlCommand(Query, _conn);
             myCommand.ExecuteNonQuery();
