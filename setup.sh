@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "${BASH_SOURCE[0]}")"
 need=""
 for p in mono-devel libgdiplus xvfb xauth xdotool postgresql poppler-utils cups printer-driver-cups-pdf \
-         python3-aiosmtpd ca-certificates-mono openssl; do
+         python3-aiosmtpd ca-certificates-mono openssl libfaketime; do
     dpkg -s $p >/dev/null 2>&1 || need="$need $p"
 done
 if [ -n "$need" ]; then

@@ -563,7 +563,7 @@ namespace WBM_100.Classes
                     // "hh" is the 12-hour clock, so it never reaches 23. In practice only the 11
                     // PM test can succeed. "tt" gives "PM" only in cultures that use that
                     // designator.
-                    if ((Convert.ToInt32(hour) >= 11 && amPm == "PM") || Convert.ToInt32(hour) >= 23)
+                    if ((Convert.ToInt32(hour) == 11 && amPm == "PM") || Convert.ToInt32(hour) >= 23)
                     {
                     }
                     else

@@ -72,12 +72,27 @@ namespace WBM_100.Tests
             Assert.Equal(0, App.Query("SELECT status FROM tbl_emailreportstatus WHERE ddate='" + yesterday.ToString("yyyy-MM-dd") + "'").Rows[0][0]);
         }
 
+        /// <summary>
+        /// Runs mail with the program's clock at the given time of today, through libfaketime.
+        /// </summary>
+        static void MailAt(string time)
+        {
+            Environment.SetEnvironmentVariable("LD_PRELOAD", "/usr/lib/x86_64-linux-gnu/faketime/libfaketime.so.1");
+            Environment.SetEnvironmentVariable("FAKETIME", "@" + DateTime.Today.ToString("yyyy-MM-dd") + " " + time);
+            Environment.SetEnvironmentVariable("FAKETIME_DONT_FAKE_MONOTONIC", "1");
+            App.Admin("mail");
+            Environment.SetEnvironmentVariable("LD_PRELOAD", null);
+        }
+
         [Fact]
         public void ReportOfTodayIsHeldBackUntilElevenPm()
         {
-            App.Admin("mail");
-            Assert.Equal(DateTime.Now.Hour == 23 ? 1 : 0, Mails().Length);
-            Assert.Equal(DateTime.Now.Hour == 23 ? 0 : 1, App.Query("SELECT status FROM tbl_emailreportstatus WHERE ddate=current_date").Rows[0][0]);
+            MailAt("12:30:00");
+            Assert.Empty(Mails());
+            Assert.Equal(1, App.Query("SELECT status FROM tbl_emailreportstatus WHERE ddate=current_date").Rows[0][0]);
+            MailAt("23:10:00");
+            Assert.Single(Mails());
+            Assert.Equal(0, App.Query("SELECT status FROM tbl_emailreportstatus WHERE ddate=current_date").Rows[0][0]);
         }
 
         [Fact]
