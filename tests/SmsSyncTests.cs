@@ -65,13 +65,15 @@ namespace WBM_100.Tests
         }
 
         [Fact]
-        public void RecordWithAQuoteIsRefusedAndStaysPending()
+        public void RecordWithAQuoteOrBackslashIsUploadedAsItIs()
         {
             App.Admin("set", "SynServerClass", "SynServer", "Y");
-            App.Admin("edit", "1", "SAY \"HI\"");
+            App.Admin("edit", "1", "SAY \"HI\"", "C:\\COAL");
             App.Admin("sync");
-            Assert.False(Directory.Exists(Path.Combine(Received, "upload")));
-            Assert.Equal(1, Syn(1));
+            JObject record = JObject.Parse(File.ReadAllText(Path.Combine(Received, "upload", "1.json")));
+            Assert.Equal("SAY \"HI\"", record["entry2"]);
+            Assert.Equal("C:\\COAL", record["entry3"]);
+            Assert.Equal(0, Syn(1));
         }
     }
 }
