@@ -36,10 +36,9 @@ namespace WBM_100.Classes
             Font font = new Font("Courier New", 15);
 
             var allPaperSizes = settings.PaperSizes.Cast<PaperSize>();
-            // First throws if the default printer reports no A4 paper size, before any dialog is
-            // shown.
-            var paperSize = allPaperSizes.First(size => size.Kind == PaperKind.A4);
-            pdoc.DefaultPageSettings.PaperSize = paperSize;
+            // A printer that reports no A4 paper size keeps its own default size.
+            var paperSize = allPaperSizes.FirstOrDefault(size => size.Kind == PaperKind.A4);
+            if (paperSize != null) pdoc.DefaultPageSettings.PaperSize = paperSize;
 
             pdoc.PrintPage += new PrintPageEventHandler(pdoc_PrintTicketPage);
             settings.PrintRange = PrintRange.SomePages;
@@ -88,11 +87,10 @@ namespace WBM_100.Classes
             if (HeadFootClass.Head1 != "")
             {
                 // Centres on a 50-character line, e.g. a 20-character header gets (50-20)/2 = 15
-                // leading spaces. A header longer than 50 characters makes l negative and
-                // Substring throws.
+                // leading spaces. A header longer than 50 characters gets none.
                 int l=50-HeadFootClass.Head1.Length;
                 l=l/2;
-                Header1 = s.Substring(0, l) + HeadFootClass.Head1;
+                Header1 = s.Substring(0, Math.Max(l, 0)) + HeadFootClass.Head1;
                 gp.DrawString(Header1, (new Font("Courier New", 16, FontStyle.Bold)), new SolidBrush(Color.Black), pleft, selX + selY);
                 selY = selY + 20;
             }
@@ -100,7 +98,7 @@ namespace WBM_100.Classes
             {
                 int l = 50 - HeadFootClass.Head2.Length;
                 l = l / 2;
-                Header2 = s.Substring(0, l) + HeadFootClass.Head2;
+                Header2 = s.Substring(0, Math.Max(l, 0)) + HeadFootClass.Head2;
                 gp.DrawString(Header2, new Font("Courier New", 16), new SolidBrush(Color.Black), pleft, selX + selY);
                 selY = selY + 20;
             }
@@ -108,7 +106,7 @@ namespace WBM_100.Classes
             {
                 int l = 50 - HeadFootClass.Head3.Length;
                 l = l / 2;
-                Header3 = s.Substring(0, l) + HeadFootClass.Head3;
+                Header3 = s.Substring(0, Math.Max(l, 0)) + HeadFootClass.Head3;
                 gp.DrawString(Header3, new Font("Courier New", 16), new SolidBrush(Color.Black), pleft, selX + selY);
                 selY = selY + 20;
             }
@@ -314,43 +312,41 @@ namespace WBM_100.Classes
                     string imgPath = filePath + gridtable.Rows[0][0].ToString() + "_11.jpg";
                     if (System.IO.File.Exists(imgPath))
                     {
-                        // The Bitmap is never disposed, so the image file stays open until the
-                        // object is collected.
-                        Bitmap img = new Bitmap(imgPath);
-                        gp.DrawImage(img, pleft, selX + selY, 240, 240);
+                        using (Bitmap img = new Bitmap(imgPath))
+                            gp.DrawImage(img, pleft, selX + selY, 240, 240);
                     }
 
                     imgPath = filePath + gridtable.Rows[0][0].ToString() + "_12.jpg";
                     if (System.IO.File.Exists(imgPath))
                     {
-                        Bitmap img = new Bitmap(imgPath);
-                        gp.DrawImage(img, pleft + 250, selX + selY, 240, 240);
+                        using (Bitmap img = new Bitmap(imgPath))
+                            gp.DrawImage(img, pleft + 250, selX + selY, 240, 240);
                     }
                     imgPath = filePath + gridtable.Rows[0][0].ToString() + "_13.jpg";
                     if (System.IO.File.Exists(imgPath))
                     {
-                        Bitmap img = new Bitmap(imgPath);
-                        gp.DrawImage(img, pleft + 500, selX + selY, 240, 240);
+                        using (Bitmap img = new Bitmap(imgPath))
+                            gp.DrawImage(img, pleft + 500, selX + selY, 240, 240);
                     }
 
                     imgPath = filePath + gridtable.Rows[0][0].ToString() + "_21.jpg";
                     if (System.IO.File.Exists(imgPath))
                     {
-                        Bitmap img = new Bitmap(imgPath);
-                        gp.DrawImage(img, pleft, selX + selY + (240 + 40), 240, 240);
+                        using (Bitmap img = new Bitmap(imgPath))
+                            gp.DrawImage(img, pleft, selX + selY + (240 + 40), 240, 240);
                     }
 
                     imgPath = filePath + gridtable.Rows[0][0].ToString() + "_22.jpg";
                     if (System.IO.File.Exists(imgPath))
                     {
-                        Bitmap img = new Bitmap(imgPath);
-                        gp.DrawImage(img, pleft + 250, selX + selY + (240 + 40), 240, 240);
+                        using (Bitmap img = new Bitmap(imgPath))
+                            gp.DrawImage(img, pleft + 250, selX + selY + (240 + 40), 240, 240);
                     }
                     imgPath = filePath + gridtable.Rows[0][0].ToString() + "_23.jpg";
                     if (System.IO.File.Exists(imgPath))
                     {
-                        Bitmap img = new Bitmap(imgPath);
-                        gp.DrawImage(img, pleft + 500, selX + selY + (240 + 40), 240, 240);
+                        using (Bitmap img = new Bitmap(imgPath))
+                            gp.DrawImage(img, pleft + 500, selX + selY + (240 + 40), 240, 240);
                     }
                 }
             }

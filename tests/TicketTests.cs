@@ -141,6 +141,27 @@ namespace WBM_100.Tests
             App.Admin("weigh", "G", "15000", "100", "MP09AB1234");
             App.Admin("second", "1", "6200", "40");
             App.Admin("set", "SettingsClass", "PrinterType", "L");
+            string text = LaserTicket();
+            Assert.Contains("ABC COMPANY PVT LTD", text);
+            Assert.Matches(@"RST NO\s+: 1", text);
+            Assert.Matches(@"Gross WT\s+:\s+15000 Kg", text);
+            Assert.Matches(@"Net WT\s+:\s+8800 Kg", text);
+            // Mono finds no A4 paper size in the stock cups-pdf PPD: such a printer prints on its
+            // own default size. A header over 50 characters is printed uncentred.
+            App.Admin("set", "HeadFootClass", "Head1", "SHREE GANESH WEIGHBRIDGE AND DHARAM KANTA PRIVATE LIMITED");
+            Output("lpadmin", "-p LETTER -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd -E -o PageSize=Letter");
+            Environment.SetEnvironmentVariable("PRINTER", "LETTER");
+            text = LaserTicket();
+            Environment.SetEnvironmentVariable("PRINTER", null);
+            Assert.StartsWith("SHREE GANESH WEIGHBRIDGE", text);
+            Assert.Matches(@"RST NO\s+: 1", text);
+        }
+
+        /// <summary>
+        /// Prints ticket 1, answers the print dialog and returns the text of the PDF that lands.
+        /// </summary>
+        static string LaserTicket()
+        {
             string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
             Directory.CreateDirectory(pdfs);
             foreach (string f in Directory.GetFiles(pdfs)) File.Delete(f);
@@ -154,11 +175,7 @@ namespace WBM_100.Tests
             Assert.True(ticket.Join(60000));
             for (int i = 0; i < 60 && Directory.GetFiles(pdfs).Length == 0; i++) Thread.Sleep(500);
             Thread.Sleep(1000);
-            string text = PdfText(Directory.GetFiles(pdfs).Single());
-            Assert.Contains("ABC COMPANY PVT LTD", text);
-            Assert.Matches(@"RST NO\s+: 1", text);
-            Assert.Matches(@"Gross WT\s+:\s+15000 Kg", text);
-            Assert.Matches(@"Net WT\s+:\s+8800 Kg", text);
+            return PdfText(Directory.GetFiles(pdfs).Single());
         }
     }
 }
