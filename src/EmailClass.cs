@@ -499,8 +499,8 @@ namespace WBM_100.Classes
             SmtpServer.Timeout = 100000;
             SmtpServer.EnableSsl = true;
 
-            // Returns 1 on success and 0 on any send failure. The attachments are disposed in both
-            // paths, which releases the open image and CSV file handles.
+            // Returns 1 on success and 0 on any send failure. The attachments and the SMTP client
+            // are disposed in both paths, which releases the open image and CSV file handles.
             try
             {
                 SmtpServer.Send(mail); 
@@ -511,6 +511,10 @@ namespace WBM_100.Classes
             {
                 mail.Attachments.Dispose();
                 return 0;
+            }
+            finally
+            {
+                SmtpServer.Dispose();
             }
         }
 

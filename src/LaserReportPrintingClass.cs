@@ -20,10 +20,12 @@ namespace WBM_100.Classes
         {
             Int64 nTotalPayment = 0;
             Int64 nTotalCharges = 0; 
+            FileStream stream = null;
             try
             {
                 Document doc = new Document(PageSize.A4.Rotate(), 50f, 50f, 50f, 50f);
-                PdfWriter writer = PdfWriter.GetInstance(doc, new FileStream(filePath, FileMode.Create));
+                stream = new FileStream(filePath, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(doc, stream);
                 doc.Open();
 
                 BaseFont bfTimes = BaseFont.CreateFont("Courier-Bold", BaseFont.CP1252, false);
@@ -238,6 +240,10 @@ namespace WBM_100.Classes
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                if (stream != null) stream.Close();
             }
         }
     }

@@ -132,7 +132,7 @@ namespace WBM_100.Classes
 
         /// <summary>
         /// report txn|date from to [search] [pdf-file]: a PDF when a file is given, else the
-        /// dot-matrix report.
+        /// dot-matrix report, which a failed query stops before anything is printed.
         /// </summary>
         static int Report(string[] a)
         {
@@ -143,6 +143,11 @@ namespace WBM_100.Classes
                 bool res = LaserReportPrintingClass.ReportPrintPDF(a[4], a[1], a[2], search, type);
                 Console.WriteLine(res);
                 return res ? 0 : 1;
+            }
+            if (WeighmentClass.GetReportData(a[1], a[2], search, type) == null)
+            {
+                Console.WriteLine("The records could not be read.");
+                return 1;
             }
             TicketPrintClass.PrintDotMatrixReport(a[1], a[2], search, type);
             return 0;

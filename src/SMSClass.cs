@@ -227,10 +227,9 @@ namespace WBM_100.Classes
             try
             {
                 WebRequest req = WebRequest.Create(url);
-                WebResponse resp = req.GetResponse();
-                StreamReader sr = new StreamReader(resp.GetResponseStream());
-                results = sr.ReadToEnd();
-                sr.Close();
+                using (WebResponse resp = req.GetResponse())
+                using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
+                    results = sr.ReadToEnd();
             }
             catch (Exception e)
             {

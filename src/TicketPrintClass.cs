@@ -195,6 +195,7 @@ namespace WBM_100.Classes
                     for (int i = 0; i < 5; i++) MyPrinter.Print(" ");
                     MyPrinter.Print("Time :");
                     MyPrinter.Print(dtable.Rows[0][5].ToString());
+                    MyPrinter.Print("\r\n");
                 }
                 else if (dtable.Rows[0][1].ToString() == "T" && dtable.Rows[0][6].ToString()=="")
                 {
@@ -220,6 +221,7 @@ namespace WBM_100.Classes
                     for (int i = 0; i < 5; i++) MyPrinter.Print(" ");
                     MyPrinter.Print("Time :");
                     MyPrinter.Print(dtable.Rows[0][5].ToString());
+                    MyPrinter.Print("\r\n");
                 }
                 else
                 {
@@ -465,11 +467,17 @@ namespace WBM_100.Classes
             Tarewt = 0;
             TNetwt = 0;
             TotalCharge = 0;
+            try
+            {
                 Printheader();
                 PrintReportheader();
                 PrintreportData(__strFrom, __strTO, entry, TYPE);
-            MyPrinter.Print("\f");
-            MyPrinter.Close();
+            }
+            finally
+            {
+                MyPrinter.Print("\f");
+                MyPrinter.Close();
+            }
         }
 
         private static void PrintReportheader()

@@ -96,6 +96,10 @@ namespace WBM_100.Tests
             App.Admin("report", "txn", "1", "2", "shyam");
             Assert.DoesNotContain("MP09AB1234", Printed());
             Assert.Contains("Total Net   WT:         0 kg", Printed());
+            File.Delete(Printer);
+            Assert.Equal("The records could not be read.\n", App.Admin("report", "date", "2026-13-01", "2026-12-31"));
+            Assert.Equal(1, App.ExitCode);
+            Assert.False(File.Exists(Printer));
         }
 
         [Fact]
