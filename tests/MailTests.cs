@@ -90,7 +90,7 @@ namespace WBM_100.Tests
             MailAt("12:30:00");
             Assert.Empty(Mails());
             Assert.Equal(1, App.Query("SELECT status FROM tbl_emailreportstatus WHERE ddate=current_date").Rows[0][0]);
-            MailAt("23:10:00");
+            MailAt("23:59:00");
             Assert.Single(Mails());
             Assert.Equal(0, App.Query("SELECT status FROM tbl_emailreportstatus WHERE ddate=current_date").Rows[0][0]);
         }
