@@ -143,7 +143,7 @@ namespace WBM_100.Classes
                 if (s == 0)
                 {
                     query = "INSERT INTO tbl_emailreportstatus(ddate,status) VALUES('" + sqlFormattedDate + "','1')";
-                    string res = DBClasses.DBQueryClass.QueryInserUpdate(query);
+                    DBClasses.DBQueryClass.QueryInserUpdate(query);
                 }
             }
             catch (Exception ex)
@@ -762,7 +762,7 @@ namespace WBM_100.Classes
                     {
                         Application.DoEvents();
                         string r12Query = "UPDATE tbl_emailreportstatus SET status='0' where ddate ='" + dateStr + "'";
-                        string doConfig = DBClasses.DBQueryClass.QueryInserUpdate(r12Query);
+                        DBClasses.DBQueryClass.QueryInserUpdate(r12Query);
                     }
                     catch (Exception ex)
                     {
@@ -918,7 +918,6 @@ namespace WBM_100.Classes
                     }
                     catch (Exception ex)
                     {
-                        string v = ex.Message;
                     }
                 }
             }

@@ -187,7 +187,7 @@ namespace WBM_100.Classes
                 tareWt = "0";
                 tare = "";
                 date = gridtable.Rows[0][4].ToString().Split(' ');
-                date1 = date[0].ToString();
+                date1 = date[0];
                 time1 = gridtable.Rows[0][5].ToString();
                 time2 = "";
                 date2 = "";
@@ -198,7 +198,7 @@ namespace WBM_100.Classes
                 date = gridtable.Rows[0][4].ToString().Split(' ');
                 grossWt = "0";
                 gross = "";
-                date2 = date[0].ToString();
+                date2 = date[0];
                 time2 = gridtable.Rows[0][5].ToString();
                 date1 = "";
                 time1 = "";
@@ -213,10 +213,10 @@ namespace WBM_100.Classes
                     grossWt = gross = gridtable.Rows[0][2].ToString();
                     tareWt = tare = gridtable.Rows[0][6].ToString();
                     date = gridtable.Rows[0][4].ToString().Split(' ');
-                    date1 = date[0].ToString();
+                    date1 = date[0];
                     time1 = gridtable.Rows[0][5].ToString();
                     date3 = gridtable.Rows[0][8].ToString().Split(' ');
-                    date2 = date3[0].ToString();
+                    date2 = date3[0];
                     time2 = gridtable.Rows[0][9].ToString();
                     netWt = (Convert.ToInt64(grossWt) - Convert.ToInt64(tareWt)).ToString();
                 }
@@ -225,10 +225,10 @@ namespace WBM_100.Classes
                     grossWt = gross = gridtable.Rows[0][6].ToString();
                     tareWt = tare = gridtable.Rows[0][2].ToString();
                     date=gridtable.Rows[0][8].ToString().Split(' ');
-                    date1 = date[0].ToString();
+                    date1 = date[0];
                     time1 = gridtable.Rows[0][9].ToString();
                     date3 = gridtable.Rows[0][4].ToString().Split(' ');
-                    date2 = date3[0].ToString();
+                    date2 = date3[0];
                     time2 = gridtable.Rows[0][5].ToString();
                     netWt = (Convert.ToInt64(grossWt) - Convert.ToInt64(tareWt)).ToString();
                 }

@@ -183,7 +183,7 @@ namespace WBM_100.Classes
                         message = message + "D:" + s1[0] + " T:" + myTable.Rows[0][5].ToString() + "\n";
 
                         message = message + "T:" + myTable.Rows[0][6].ToString() + " kg\n";
-                        String[] s2 = myTable.Rows[0][8].ToString().ToString().Split(' ');
+                        String[] s2 = myTable.Rows[0][8].ToString().Split(' ');
                         message = message + "D:" + s2[0] + " T:" + myTable.Rows[0][9].ToString() + "\n";
 
                         string net;
@@ -251,8 +251,7 @@ namespace WBM_100.Classes
             // Both values are percent-encoded so newlines, spaces and symbols in the message reach
             // the gateway intact; a null number or message is sent as empty.
             string URL = "http://smsapi.24x7sms.com/api_2.0/SendSMS.aspx?APIKEY=YOUR_API_KEY&MobileNo=" + Uri.EscapeDataString(MobileNO ?? "") + "&SenderID=SENDERID&Message=" + Uri.EscapeDataString(Message ?? "") + "&ServiceName=TEMPLATE_BASED";
-            string req = URL;
-                String execute= SMSClass.MakeWebRequestGET(req);
+            SMSClass.MakeWebRequestGET(URL);
         }
     }
 }

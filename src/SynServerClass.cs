@@ -68,7 +68,7 @@ namespace WBM_100.Classes
                     using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                     {
 
-                        String result = streamReader.ReadToEnd().ToString();
+                        String result = streamReader.ReadToEnd();
                         // Expects the reply to begin like {"Data":"Success...; seven characters at
                         // offset 9 are compared. A reply shorter than 16 characters throws here
                         // and is treated as a failure.
@@ -83,7 +83,6 @@ namespace WBM_100.Classes
                 {
                     // Any network or parse error is swallowed so the remaining records are still
                     // attempted.
-                    string s = ex.Message;
                 }
             }
 

@@ -56,7 +56,6 @@ namespace WBM_100.Classes
                 MyPrinter.Print(((char)27).ToString());
                 MyPrinter.Print("!");
                 MyPrinter.Print(((char)40).ToString());
-                string tmp8 = dtable.Rows[0][0].ToString();
                 int cnt = dtable.Rows[0][0].ToString().Length;
                 // Right-aligns the number in 6 columns: "123" gets 3 leading spaces. Longer values
                 // get no padding and push the line to the right.
@@ -410,8 +409,7 @@ namespace WBM_100.Classes
         private static void centerAdj(string str, int len)
         {
             int toAppend;
-            int str_len = len;
-            toAppend = str_len - str.Length;
+            toAppend = len - str.Length;
             toAppend = toAppend / 2;
             for (int i = 0; i < toAppend; i++) MyPrinter.Print(" ");
             MyPrinter.Print(str + "\r\n");
@@ -707,7 +705,7 @@ namespace WBM_100.Classes
                     for (int j = cnt; j < 7; j++) MyPrinter.Print(" ");
                     MyPrinter.Print(sowrt.ToString());
                     MyPrinter.Print(" | ");
-                    TotalCharge = TotalCharge + Convert.ToInt32(sowrt);
+                    TotalCharge = TotalCharge + sowrt;
                 }
 
                     string w1, w2;
