@@ -361,7 +361,7 @@ namespace WBM_100.Classes
                         WType = 2;
                     }
 
-                    if (SettingsClass.ChargeType != 0)
+                    if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                     {
                         Message += "<tr><td bgcolor=\"#6699CC\"><font color=\"#fff\"><b>";
                         Message += "Charges1(Rs): ";
@@ -608,7 +608,7 @@ namespace WBM_100.Classes
                 sw.Write("Time,");
                 // The Charges2 column appears only for ChargeType 2. The data rows below must
                 // follow the same rule so the columns stay aligned with the header.
-                if (SettingsClass.ChargeType != 0)
+                if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                 {
                     sw.Write("Charges1(RS),");
                     if (SettingsClass.ChargeType == 2)
@@ -688,7 +688,7 @@ namespace WBM_100.Classes
                         sw.Write(",");
                     }
 
-                    if (SettingsClass.ChargeType != 0)
+                    if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                     {
                         sw.Write(dt.Rows[i][10].ToString() + ",");
                         if (SettingsClass.ChargeType == 2)

@@ -270,7 +270,7 @@ namespace WBM_100.Classes
             veh = "--------------------------------------------------------------------------------";
             gp.DrawString(veh, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
             selY = selY + 20;
-            if (SettingsClass.ChargeType != 0)
+            if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
             {
                 String charge1, charge2, charge, chargeVal;
                 if (gridtable.Rows[0][10].ToString() == "")

@@ -199,7 +199,7 @@ namespace WBM_100.Classes
 
                     // Charges are added only when a charge type is set; an empty charge counts as
                     // zero.
-                    if (SettingsClass.ChargeType!=0)
+                    if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                     {
                         if (myTable.Rows[0][10].ToString() == "") charge1 = "0";
                         else charge1 = myTable.Rows[0][10].ToString();

@@ -344,7 +344,7 @@ namespace WBM_100.Classes
                 }
                 // ChargeType 0 hides charges, 1 prints one charge, and 2 prints a second charge
                 // plus a total once the second weighment exists.
-                if (SettingsClass.ChargeType != 0)
+                if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                 {
                     for (int i = 0; i < 79; i++) MyPrinter.Print("-");
                     MyPrinter.Print("\r\n");
@@ -534,7 +534,7 @@ namespace WBM_100.Classes
             MyPrinter.Print(" | ");
             // The charge column appears only when charges are enabled. PrintreportData must add
             // its cell under the same condition, or the columns shift.
-            if (SettingsClass.ChargeType != 0) 
+            if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE) 
             {
                 MyPrinter.Print("Tot Chg");
                 MyPrinter.Print(" | ");
@@ -688,7 +688,7 @@ namespace WBM_100.Classes
                     
                 }
                 MyPrinter.Print(" | ");
-                if (SettingsClass.ChargeType != 0)
+                if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                 {
                     // The charge per row is charge 1, plus charge 2 when ChargeType is 2, for
                     // example 100 + 50 = 150. Empty charges count as 0: "100" and "" give 100.
@@ -761,7 +761,7 @@ namespace WBM_100.Classes
             MyPrinter.Print(TNetwt.ToString());
             MyPrinter.Print(" kg");
             MyPrinter.Print("\r\n");
-            if (SettingsClass.ChargeType != 0)
+            if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
             {
                 MyPrinter.Print("Total Charges :");
                 cnt = TotalCharge.ToString().Length;
