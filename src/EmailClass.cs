@@ -793,7 +793,7 @@ namespace WBM_100.Classes
             }
         }
 
-        public static void SendEmailRecord111111111111111111111111()
+        public static void SendEmailRecordThroughApi()
         {
             if (UseMail == "Y")
             {

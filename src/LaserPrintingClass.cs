@@ -81,7 +81,7 @@ namespace WBM_100.Classes
             DataTable gridtable = WeighmentClass.GetRecordVehTxnNOWise(RSTNO,TYPE);
             foreach (DataRow dr in gridtable.Rows)
             { 
-            string veh;
+            string rule;
             // Padding source of 64 spaces; centring takes a prefix of it.
             string s = "                                                                ";
             if (HeadFootClass.Head1 != "")
@@ -110,8 +110,8 @@ namespace WBM_100.Classes
                 gp.DrawString(Header3, new Font("Courier New", 16), new SolidBrush(Color.Black), pleft, selX + selY);
                 selY = selY + 20;
             }
-            veh = "--------------------------------------------------------------------------------";
-            gp.DrawString(veh, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
+            rule = "--------------------------------------------------------------------------------";
+            gp.DrawString(rule, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
             selY = selY + 20;
             //rst
             gp.DrawString("RST NO         ", new Font("Courier New", 12,FontStyle.Bold), new SolidBrush(Color.Black), pleft, selX + selY);
@@ -175,7 +175,7 @@ namespace WBM_100.Classes
             // Advances once more so an unpaired left-hand entry still gets its own row before the
             // separator.
             selY = selY + 20;
-            gp.DrawString(veh, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
+            gp.DrawString(rule, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
             selY = selY + 20;
             //gross
             string[] date, date3;
@@ -267,8 +267,8 @@ namespace WBM_100.Classes
                 gp.DrawString("Net WT", new Font("Courier New", 14), new SolidBrush(Color.Black), pleft, selX + selY);
                 gp.DrawString(": " + netWt + " Kg", new Font("Courier New", 20, FontStyle.Bold), new SolidBrush(Color.Black), pleft + colQty, selX + selY);
                 selY = selY +25;
-            veh = "--------------------------------------------------------------------------------";
-            gp.DrawString(veh, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
+            rule = "--------------------------------------------------------------------------------";
+            gp.DrawString(rule, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
             selY = selY + 20;
             if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
             {
@@ -293,7 +293,7 @@ namespace WBM_100.Classes
                 gp.DrawString(charge, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
                 selY = selY + 20;
 
-                gp.DrawString(veh, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
+                gp.DrawString(rule, new Font("Courier New", 10), new SolidBrush(Color.Black), pleft, selX + selY);
                 selY = selY + 20;
             }
             //Print Camera Image on Receipt

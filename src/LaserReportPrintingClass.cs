@@ -18,7 +18,7 @@ namespace WBM_100.Classes
         /// </summary>
         public static bool ReportPrintPDF(string filePath, string __strFrom, string __strTO, string entry, int TYPE)
         {
-            Int64 nTotalPayment = 0;
+            Int64 nTotalNetWt = 0;
             Int64 nTotalCharges = 0; 
             FileStream stream = null;
             try
@@ -182,7 +182,7 @@ namespace WBM_100.Classes
                             nWeight = Convert.ToInt64(strTddt) - Convert.ToInt64(strGddt);
 
                         datatable.AddCell(new Paragraph(new Chunk(nWeight.ToString(), tableFont)));
-                        nTotalPayment += nWeight;
+                        nTotalNetWt += nWeight;
                     }
                     else
                         datatable.AddCell(new Paragraph(new Chunk("--------", tableFont)));
@@ -229,7 +229,7 @@ namespace WBM_100.Classes
                 datatable.AddCell(new Paragraph(new Chunk("", headerFont)));
                 datatable.AddCell(new Paragraph(new Chunk("", headerFont)));
                 datatable.AddCell(new Paragraph(new Chunk("TOTAL=>", headerFont)));
-                datatable.AddCell(new Paragraph(new Chunk(nTotalPayment.ToString(), headerFont)));
+                datatable.AddCell(new Paragraph(new Chunk(nTotalNetWt.ToString(), headerFont)));
                 if (SettingsClass.ChargeType != (int)SettingsClass.eChargeType.NONE)
                     datatable.AddCell(new Paragraph(new Chunk(nTotalCharges.ToString(), headerFont)));
                 doc.Add(datatable);

@@ -362,17 +362,17 @@ namespace WBM_100.Classes
                    }
 
 
-                   string w1, w2;
+                   string c1, c2;
                    // Empty charges count as 0 so the total can be added: "250" and "" give 250.
-                   if (dtable.Rows[0][10].ToString() == "") w1 = "0"; else w1 = dtable.Rows[0][10].ToString();
-                   if (dtable.Rows[0][11].ToString() == "") w2 = "0"; else w2 = dtable.Rows[0][11].ToString();
+                   if (dtable.Rows[0][10].ToString() == "") c1 = "0"; else c1 = dtable.Rows[0][10].ToString();
+                   if (dtable.Rows[0][11].ToString() == "") c2 = "0"; else c2 = dtable.Rows[0][11].ToString();
                    if (SettingsClass.ChargeType == 2)
                    {
                        if (dtable.Rows[0][6].ToString() != "")
                        {
                            MyPrinter.Print("Total Charges(Rs):");
-                           string tw = (Convert.ToInt32(w1) + Convert.ToInt32(w2)).ToString();
-                           MyPrinter.Print(tw + "/-");
+                           string totalCharges = (Convert.ToInt32(c1) + Convert.ToInt32(c2)).ToString();
+                           MyPrinter.Print(totalCharges + "/-");
                        }
                    }
                    MyPrinter.Print("\r\n");
